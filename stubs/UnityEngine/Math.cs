@@ -39,6 +39,8 @@ public struct Vector3 {
 		velocity = (velocity - temp * (omega * dt)) * decay;
 		return target + (change + temp * dt) * decay;
 	}
+
+	public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
 public struct Quaternion {
@@ -89,6 +91,8 @@ public struct Color {
 	public static Color blue => new Color(0, 0, 1);
 
 	public static Color Lerp(Color from, Color to, float t) => new Color(Mathf.Lerp(from.r, to.r, t), Mathf.Lerp(from.g, to.g, t), Mathf.Lerp(from.b, to.b, t), Mathf.Lerp(from.a, to.a, t));
+
+	public override string ToString() => $"RGBA({r:F2}, {g:F2}, {b:F2}, {a:F2})";
 }
 
 public static class Mathf {
