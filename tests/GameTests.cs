@@ -131,10 +131,11 @@ public class GameTests {
 		Assert.Contains("Sound: " + score.Clips.Last().name, Output(0.1f));
 	}
 
-	static void AssertSky(TimeController time, Color sun, Color sky, float angle) {
+	static void AssertSky(TimeController time, Color sun, Color sky, float fog, float angle) {
 		Assert.Equal(sun.ToString(), time.GetComponent<Light>().color.ToString());
 		Assert.Equal(sky.ToString(), Camera.main.backgroundColor.ToString());
 		Assert.Equal(Camera.main.backgroundColor, RenderSettings.fogColor);
+		Assert.Equal(fog, RenderSettings.fogDensity, 0.0001);
 		Assert.Equal(angle, time.transform.eulerAngles.y, 0.01);
 	}
 
@@ -143,15 +144,14 @@ public class GameTests {
 		Game.Build();
 		TimeController time = Find<TimeController>("Sun");
 		Run(0.1f);
-		AssertSky(time, time.MorningColor, time.SkyboxMorning, 90);
-		Assert.Equal(time.FogMorning, RenderSettings.fogDensity);
+		AssertSky(time, time.MorningColor, time.SkyboxMorning, time.FogMorning, 90);
 		time.SetHour(12);
 		Run(1 / time.TransitionSpeed);
-		AssertSky(time, time.MiddayColor, time.SkyboxMidday, 180);
+		AssertSky(time, time.MiddayColor, time.SkyboxMidday, time.FogMidday, 180);
 		time.SetHour(27);
 		Assert.Equal(3, time.Hour);
 
-		foreach(int hour in new[] { 19, 0, 6, 12 }) {
+		foreach(int hour in new[] { 15, 18, 21, 22, 0, 3, 6, 9, 12 }) {
 			time.SetHour(hour);
 			Assert.Equal(hour >= 18 || hour < 12, time.BirdsSource.mute);
 			Assert.Equal(hour > 18 || hour < 6, time.BellsSource.mute);

@@ -127,7 +127,7 @@ public class TimeController : MonoBehaviour {
 		m_targetSkybox = getSkybox(hour);
 		m_fromSkybox = m_currentSkybox;
 		
-		m_targetFog = -getFog(hour);
+		m_targetFog = getFog(hour);
 		m_fromFog = m_currentFog;
 		
 		m_targetRot = getRotation(hour);
@@ -140,14 +140,14 @@ public class TimeController : MonoBehaviour {
 		if(Hour > EVENING && !BellsSource.mute) {
 			BellsSource.mute = true;
 		}
-		else if (Hour >= MORNING && BellsSource.mute) {
+		else if (Hour >= MORNING && Hour < EVENING && BellsSource.mute) {
 			BellsSource.mute = false;
 		}
 
 		if(Hour >= EVENING && !BirdsSource.mute) {
 			BirdsSource.mute = true;
 		}
-		else if(Hour >= NOON && BirdsSource.mute) {
+		else if(Hour >= NOON && Hour < EVENING && BirdsSource.mute) {
 			BirdsSource.mute = false;
 		}
 	}
