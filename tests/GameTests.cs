@@ -156,5 +156,10 @@ public class GameTests {
 			Assert.Equal(hour >= 18 || hour < 12, time.BirdsSource.mute);
 			Assert.Equal(hour > 18 || hour < 6, time.BellsSource.mute);
 		}
+		time.SetHour(21);
+		Run(3);
+		time.SetHour(24);
+		Run(1);
+		Assert.InRange(time.transform.eulerAngles.y, 315, 360);
 	}
 }

@@ -168,7 +168,7 @@ public class TimeController : MonoBehaviour {
 			
 			m_currentFog = Mathf.Lerp(m_fromFog, m_targetFog, step);
 			
-			m_currentRot = Mathf.Lerp(m_fromRot, m_targetRot, step);
+			m_currentRot = Mathf.LerpAngle(m_fromRot, m_targetRot, step);
 			
 			yield return new WaitForEndOfFrame();
 		} while (step <= 1.0f);
