@@ -188,17 +188,17 @@ public class TimeController : MonoBehaviour {
 			returnValue = Color.Lerp(MidnightColor, MorningColor, interp);
 		}
 		else if(time >= MORNING && time < NOON) {
-			interp -= 6.0f;
+			interp -= MORNING;
 			interp /= 6.0f;
 			returnValue = Color.Lerp(MorningColor, MiddayColor, interp);
 		}
 		else if(time >= NOON && time < EVENING) {
-			interp -= 12.0f;
+			interp -= NOON;
 			interp /= 6.0f;
 			returnValue = Color.Lerp(MiddayColor, SunsetColor, interp);
 		}
 		else if(time >= EVENING && time <= MIDNIGHT + 24.0f) {
-			interp -= 18.0f;
+			interp -= EVENING;
 			interp /= 6.0f;
 			returnValue = Color.Lerp(SunsetColor, MidnightColor, interp);
 		}
@@ -215,17 +215,17 @@ public class TimeController : MonoBehaviour {
 			returnValue = Color.Lerp(SkyboxMidnight, SkyboxMorning, interp);
 		}
 		else if(time >= MORNING && time < NOON) {
-			interp -= 6.0f;
+			interp -= MORNING;
 			interp /= 6.0f;
 			returnValue = Color.Lerp(SkyboxMorning, SkyboxMidday, interp);
 		}
 		else if(time >= NOON && time < EVENING) {
-			interp -= 12.0f;
+			interp -= NOON;
 			interp /= 6.0f;
 			returnValue = Color.Lerp(SkyboxMidday, SkyboxSunset, interp);
 		}
 		else if(time >= EVENING && time <= MIDNIGHT + 24.0f) {
-			interp -= 18.0f;
+			interp -= EVENING;
 			interp /= 6.0f;
 			returnValue = Color.Lerp(SkyboxSunset, SkyboxMidnight, interp);
 		}
@@ -241,17 +241,17 @@ public class TimeController : MonoBehaviour {
 			returnValue = Mathf.Lerp(FogMidnight, FogMorning, interp);
 		}
 		else if(time >= MORNING && time < NOON) {
-			interp -= 6.0f;
+			interp -= MORNING;
 			interp /= 6.0f;
 			returnValue = Mathf.Lerp(FogMorning, FogMidday, interp);
 		}
 		else if(time >= NOON && time < EVENING) {
-			interp -= 12.0f;
+			interp -= NOON;
 			interp /= 6.0f;
 			returnValue = Mathf.Lerp(FogMidday, FogSunset, interp);
 		}
 		else if(time >= EVENING && time <= MIDNIGHT + 24.0f) {
-			interp -= 18.0f;
+			interp -= EVENING;
 			interp /= 6.0f;
 			returnValue = Mathf.Lerp(FogSunset, FogMidnight, interp);
 		}
